@@ -79,3 +79,14 @@ internal enum BevelStyle
 	Lowered = 0,
 	Raised = 1
 }
+
+internal enum BorderStyle
+{
+	Frame = 0,
+	Flat = 1,
+	Top = 2,
+	Bottom = 3,
+	Left = 4,
+	Right = 5,
+	None = 6
+}

@@ -10,4 +10,11 @@ internal static class StringTable
 	private static short count;
 	private static int offset;
 	private static byte[] key;
+
+	// Stand-in: the encrypted table these ids point into is not part of this source, so Get
+	// returns a name made from the id alone ("s" and the number) and decodes nothing.
+	internal static string Get(int id)
+	{
+		return "s" + id;
+	}
 }
