@@ -12,13 +12,14 @@ using Xunit;
 // Debian's pyftpdlib on a free loopback port, serving a temporary folder.
 public sealed class FtpServer : IDisposable
 {
-    public readonly string Root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+    private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+    public readonly string Root;
     public readonly int Port;
     private readonly Process process;
 
     public FtpServer()
     {
-        Directory.CreateDirectory(Root);
+        Root = Directory.CreateDirectory(Path.Combine(folder, "remote")).FullName;
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         Port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -45,13 +46,13 @@ public sealed class FtpServer : IDisposable
 
     public FTPModule Module() => SettingsTests.Signed(new FTPModule { HostName = "127.0.0.1", Port = Port, UserName = "user", Password = "pass" });
 
-    public string Local(string name) => Path.Combine(Root, "..", Path.GetFileName(Root) + name);
+    public string Local(string name) => Path.Combine(folder, name);
 
     public void Dispose()
     {
         process.Kill();
         process.WaitForExit();
-        Directory.Delete(Root, true);
+        Directory.Delete(folder, true);
     }
 }
 

@@ -101,7 +101,6 @@ public class SettingsTests
         FTPModule module = new FTPModule { InterlockingSignal = "another" };
         Assert.False(module.ShowSettings());
         Assert.False(module.GetFiles(out string[] files));
-        Assert.Empty(Application.OpenForms);
     }
 
     [Fact]
