@@ -68,12 +68,19 @@ public class SettingsTests
     }
 
     [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void SettingsSavedAfterOkAreShownByTheNextModule(bool inFile)
+    [InlineData(true, false)]
+    [InlineData(false, false)]
+    [InlineData(true, true)]
+    public void SettingsSavedAfterOkAreShownByTheNextModule(bool inFile, bool embedded)
     {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
         FTPModule first = Signed(new FTPModule(inFile ? file : string.Empty, "ftp", "server", false, inFile));
+        Form host = new Form();
+        if (embedded)
+        {
+            host.Show();
+            first.ParentControl = host;
+        }
         When(form => true, form =>
         {
             Find(form, "textBox1").Text = "host1";
@@ -81,6 +88,7 @@ public class SettingsTests
             Click(form, "button3");
         });
         Assert.True(first.ShowSettings());
+        host.Dispose();
         string saved = inFile ? File.ReadAllText(file) : first.SettOutputString;
         Assert.Contains("host1", saved);
         Assert.DoesNotContain("secret", saved);

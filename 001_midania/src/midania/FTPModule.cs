@@ -134,6 +134,10 @@ namespace midania
             result = embedded.DialogResult;
             fileExists = embedded.GetFileExists();
             files = embedded.GetFileList();
+            if (CurrentFTPOperation == FTPOperation.SHOW_SETTINGS && useSettings && result == DialogResult.OK)
+            {
+                SaveSettings();
+            }
             embedded.Close();
             return result;
         }
