@@ -18,8 +18,10 @@ internal sealed class BevelPanel : Control
 		switch (borderStyle)
 		{
 			case BorderStyle.Frame:
-				Pen pen = new Pen(SystemColors.WindowFrame);
-				m.Graphics.DrawRectangle(pen, new Rectangle(0, 0, Width - 1, Height - 1));
+				using (Pen pen = new Pen(SystemColors.WindowFrame))
+				{
+					m.Graphics.DrawRectangle(pen, new Rectangle(0, 0, Width - 1, Height - 1));
+				}
 				break;
 			case BorderStyle.Flat:
 				ControlPaint.DrawBorder3D(m.Graphics, new Rectangle(1, 1, Width - 2, Height - 2), Border3DStyle.Flat);
