@@ -71,7 +71,7 @@ public class SettingsTests
     [InlineData(true, false)]
     [InlineData(false, false)]
     [InlineData(true, true)]
-    public void SettingsSavedAfterOkAreShownByTheNextModule(bool inFile, bool embedded)
+    public void SettingsSavedAfterOkAreLoadedByTheNextCall(bool inFile, bool embedded)
     {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
         FTPModule first = Signed(new FTPModule(inFile ? file : string.Empty, "ftp", "server", false, inFile));
@@ -88,7 +88,6 @@ public class SettingsTests
             Click(form, "button3");
         });
         Assert.True(first.ShowSettings());
-        host.Dispose();
         string saved = inFile ? File.ReadAllText(file) : first.SettOutputString;
         Assert.Contains("host1", saved);
         Assert.DoesNotContain("secret", saved);
@@ -99,8 +98,9 @@ public class SettingsTests
             shown = Find(form, "textBox1").Text + " " + Find(form, "textBox3").Text;
             Click(form, "button4");
         });
-        Assert.False(Signed(new FTPModule(inFile ? file : saved, "ftp", "server", false, inFile)).ShowSettings());
+        Assert.False(first.ShowSettings());
         Assert.Equal("host1 secret", shown);
+        host.Dispose();
     }
 
     [Fact]

@@ -87,6 +87,7 @@ namespace midania
             if (!isSettInputStringFileName)
             {
                 SetSettOutputString(settings.OutputString);
+                settInputString = settOutputString;
             }
             result = true;
             return result;
