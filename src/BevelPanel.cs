@@ -12,64 +12,64 @@ internal sealed class BevelPanel : Control
 	{
 	}
 
-	protected override void OnPaint(PaintEventArgs m)
+	protected override void OnPaint(PaintEventArgs e)
 	{
-		base.OnPaint(m);
+		base.OnPaint(e);
 		switch (borderStyle)
 		{
 			case BorderStyle.Frame:
 				using (Pen pen = new Pen(SystemColors.WindowFrame))
 				{
-					m.Graphics.DrawRectangle(pen, new Rectangle(0, 0, Width - 1, Height - 1));
+					e.Graphics.DrawRectangle(pen, new Rectangle(0, 0, Width - 1, Height - 1));
 				}
 				break;
 			case BorderStyle.Flat:
-				ControlPaint.DrawBorder3D(m.Graphics, new Rectangle(1, 1, Width - 2, Height - 2), Border3DStyle.Flat);
+				ControlPaint.DrawBorder3D(e.Graphics, new Rectangle(1, 1, Width - 2, Height - 2), Border3DStyle.Flat);
 				break;
 			case BorderStyle.Top:
-				using (Pen pen2 = new Pen(shadowColor))
+				using (Pen shadow = new Pen(shadowColor))
 				{
-					m.Graphics.DrawLine(pen2, 0, 0, Width, 0);
+					e.Graphics.DrawLine(shadow, 0, 0, Width, 0);
 				}
-				using (Pen pen3 = new Pen(highlightColor))
+				using (Pen highlight = new Pen(highlightColor))
 				{
-					m.Graphics.DrawLine(pen3, 0, 1, Width, 1);
+					e.Graphics.DrawLine(highlight, 0, 1, Width, 1);
 				}
 				break;
 			case BorderStyle.Bottom:
-				using (Pen pen4 = new Pen(shadowColor))
+				using (Pen shadow = new Pen(shadowColor))
 				{
-					m.Graphics.DrawLine(pen4, 0, Height - 2, Width, Height - 2);
+					e.Graphics.DrawLine(shadow, 0, Height - 2, Width, Height - 2);
 				}
-				using (Pen pen5 = new Pen(highlightColor))
+				using (Pen highlight = new Pen(highlightColor))
 				{
-					m.Graphics.DrawLine(pen5, 0, Height - 1, Width, Height - 1);
+					e.Graphics.DrawLine(highlight, 0, Height - 1, Width, Height - 1);
 				}
 				break;
 			case BorderStyle.Left:
-				using (Pen pen6 = new Pen(shadowColor))
+				using (Pen shadow = new Pen(shadowColor))
 				{
-					m.Graphics.DrawLine(pen6, 0, 0, 0, Height);
+					e.Graphics.DrawLine(shadow, 0, 0, 0, Height);
 				}
-				using (Pen pen7 = new Pen(highlightColor))
+				using (Pen highlight = new Pen(highlightColor))
 				{
-					m.Graphics.DrawLine(pen7, 1, 0, 1, Height);
+					e.Graphics.DrawLine(highlight, 1, 0, 1, Height);
 				}
 				break;
 			case BorderStyle.Right:
-				using (Pen pen8 = new Pen(shadowColor))
+				using (Pen shadow = new Pen(shadowColor))
 				{
-					m.Graphics.DrawLine(pen8, Width - 2, 0, Width - 2, Height);
+					e.Graphics.DrawLine(shadow, Width - 2, 0, Width - 2, Height);
 				}
-				using (Pen pen9 = new Pen(highlightColor))
+				using (Pen highlight = new Pen(highlightColor))
 				{
-					m.Graphics.DrawLine(pen9, Width - 1, 0, Width - 1, Height);
+					e.Graphics.DrawLine(highlight, Width - 1, 0, Width - 1, Height);
 				}
 				break;
 			case BorderStyle.None:
 				if (DesignMode)
 				{
-					ControlPaint.DrawBorder3D(m.Graphics, new Rectangle(0, 0, Width - 1, Height - 1), Border3DStyle.RaisedInner);
+					ControlPaint.DrawBorder3D(e.Graphics, new Rectangle(0, 0, Width - 1, Height - 1), Border3DStyle.RaisedInner);
 				}
 				break;
 		}

@@ -6,14 +6,14 @@ internal sealed class PasswordCodec
 {
 	private static string keyText = StringTable.Get(283140380);
 
-	internal static string Encode(string m)
+	internal static string Encode(string text)
 	{
-		return Convert.ToBase64String(Transform(Encoding.UTF8.GetBytes(m)));
+		return Convert.ToBase64String(Transform(Encoding.UTF8.GetBytes(text)));
 	}
 
-	internal static string Decode(string m)
+	internal static string Decode(string text)
 	{
-		return Encoding.UTF8.GetString(Transform(Convert.FromBase64String(m)));
+		return Encoding.UTF8.GetString(Transform(Convert.FromBase64String(text)));
 	}
 
 	private static byte[] Transform(byte[] data)

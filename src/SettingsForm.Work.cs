@@ -10,9 +10,9 @@ internal sealed partial class SettingsForm
 {
 	private bool fileExists;
 
-	private void SetModule(FTPModule m)
+	private void SetModule(FTPModule value)
 	{
-		module = m;
+		module = value;
 	}
 
 	private FTPModule GetModule()
@@ -200,9 +200,9 @@ internal sealed partial class SettingsForm
 		BeginInvoke(new WaitCallback(ShowTransferState), state);
 	}
 
-	private static void ShowTransferState(object m)
+	private static void ShowTransferState(object argument)
 	{
-		TransferState state = (TransferState)m;
+		TransferState state = (TransferState)argument;
 		SettingsForm form = state.owner;
 		form.label2.Text = form.module.WorkInfoText + Environment.NewLine + state.fileName + Environment.NewLine + state.bytesDone;
 	}

@@ -36,9 +36,9 @@ internal sealed partial class SettingsForm : Form
 	private Button button3;
 	private Button button4;
 
-	public SettingsForm(FTPModule m)
+	public SettingsForm(FTPModule module)
 	{
-		SetModule(m);
+		SetModule(module);
 		InitializeComponent();
 		tabControl1.SelectedTab = tabPage1;
 		GetModule().FTPCon.BytesTransferred += OnBytesTransferred;
@@ -48,16 +48,16 @@ internal sealed partial class SettingsForm : Form
 		tabPage2.BackColor = GetModule().PageBackColor;
 	}
 
-	protected override void Dispose(bool m)
+	protected override void Dispose(bool disposing)
 	{
-		if (m)
+		if (disposing)
 		{
 			if (components != null)
 			{
 				components.Dispose();
 			}
 		}
-		base.Dispose(m);
+		base.Dispose(disposing);
 	}
 
 	private sealed class TransferState

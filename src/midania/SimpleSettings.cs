@@ -55,9 +55,9 @@ namespace midania
             Load();
         }
 
-        private void SetOutputString(string m)
+        private void SetOutputString(string value)
         {
-            outputString = m;
+            outputString = value;
         }
 
         public string ReadString(string Section, string Ident, string Default)
