@@ -24,7 +24,7 @@ internal sealed class LocalizedResources
 
     internal static void SetCulture(CultureInfo culture) => resourceCulture = culture;
 
-    internal static Bitmap GetPrimaryBitmap() => (Bitmap)GetResourceManager().GetObject("background", resourceCulture);
+    internal static Bitmap GetBackground() => (Bitmap)GetResourceManager().GetObject("background", resourceCulture);
 
-    internal static Bitmap GetSecondaryBitmap() => (Bitmap)GetResourceManager().GetObject("icon", resourceCulture);
+    internal static Bitmap GetIcon() => (Bitmap)GetResourceManager().GetObject("icon", resourceCulture);
 }

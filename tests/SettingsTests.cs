@@ -137,7 +137,7 @@ public class SettingsTests
     [Fact]
     public void LocalizedResourcesHandsOutBothBitmaps()
     {
-        Assert.NotNull(LocalizedResources.GetPrimaryBitmap());
-        Assert.NotNull(LocalizedResources.GetSecondaryBitmap());
+        Assert.NotNull(LocalizedResources.GetBackground());
+        Assert.NotNull(LocalizedResources.GetIcon());
     }
 }
