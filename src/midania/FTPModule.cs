@@ -55,7 +55,6 @@ namespace midania
 
         private bool LoadSettings()
         {
-            bool result = false;
             SimpleSettings settings = new SimpleSettings(settInputString, settRootName, settApplyLowerCase, isSettInputStringFileName);
             HostName = settings.ReadString(settSectionName, StringTable.Get(283141811), string.Empty);
             UserName = settings.ReadString(settSectionName, StringTable.Get(283141824), string.Empty);
@@ -69,13 +68,11 @@ namespace midania
             }
             Port = settings.ReadInteger(settSectionName, StringTable.Get(283142036), 21);
             PassiveMode = settings.ReadBool(settSectionName, StringTable.Get(283141886), true);
-            result = true;
-            return result;
+            return true;
         }
 
         private bool SaveSettings()
         {
-            bool result = false;
             SimpleSettings settings = new SimpleSettings(settInputString, settRootName, settApplyLowerCase, isSettInputStringFileName);
             settings.WriteString(settSectionName, StringTable.Get(283141811), HostName, false);
             settings.WriteString(settSectionName, StringTable.Get(283141824), UserName, false);
@@ -89,8 +86,7 @@ namespace midania
                 SetSettOutputString(settings.OutputString);
                 settInputString = settOutputString;
             }
-            result = true;
-            return result;
+            return true;
         }
 
         private DialogResult RunOperation()
@@ -102,8 +98,7 @@ namespace midania
             }
             if (InterlockingSignal != StringTable.Get(283140352))
             {
-                result = DialogResult.Cancel;
-                return result;
+                return DialogResult.Cancel;
             }
             if (ParentControl == null)
             {
@@ -155,40 +150,25 @@ namespace midania
 
         public bool DownloadFile(string LocalFileName, string RemoteFileName)
         {
-            bool result = false;
             currentOperation = FTPOperation.DOWNLOAD_FILE;
             this.LocalFileName = LocalFileName;
             this.RemoteFileName = RemoteFileName;
-            if (RunOperation() == DialogResult.OK)
-            {
-                result = true;
-            }
-            return result;
+            return RunOperation() == DialogResult.OK;
         }
 
         public bool UploadFile(string LocalFileName, string RemoteFileName)
         {
-            bool result = false;
             currentOperation = FTPOperation.UPLOAD_FILE;
             this.LocalFileName = LocalFileName;
             this.RemoteFileName = RemoteFileName;
-            if (RunOperation() == DialogResult.OK)
-            {
-                result = true;
-            }
-            return result;
+            return RunOperation() == DialogResult.OK;
         }
 
         public bool DeleteFile(string RemoteFileName)
         {
-            bool result = false;
             currentOperation = FTPOperation.DELETE_FILE;
             this.RemoteFileName = RemoteFileName;
-            if (RunOperation() == DialogResult.OK)
-            {
-                result = true;
-            }
-            return result;
+            return RunOperation() == DialogResult.OK;
         }
 
         public bool CheckExistsFile(string RemoteFileName, out bool FileExists)
@@ -220,13 +200,8 @@ namespace midania
 
         public bool ShowSettings()
         {
-            bool result = false;
             currentOperation = FTPOperation.SHOW_SETTINGS;
-            if (RunOperation() == DialogResult.OK)
-            {
-                result = true;
-            }
-            return result;
+            return RunOperation() == DialogResult.OK;
         }
 
         public string HostName

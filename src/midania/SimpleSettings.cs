@@ -62,10 +62,9 @@ namespace midania
 
         public string ReadString(string Section, string Ident, string Default)
         {
-            string text = Default;
             if (!loaded)
             {
-                return text;
+                return Default;
             }
             if (applyLowerCase)
             {
@@ -75,15 +74,14 @@ namespace midania
             sectionNode = root.SelectSingleNode(Section);
             if (sectionNode == null)
             {
-                return text;
+                return Default;
             }
             identNode = sectionNode.SelectSingleNode(Ident);
             if (identNode == null)
             {
-                return text;
+                return Default;
             }
-            text = identNode.InnerText;
-            return text;
+            return identNode.InnerText;
         }
 
         public bool ReadBool(string Section, string Ident, bool Default)
@@ -122,16 +120,14 @@ namespace midania
             sectionNode = root.SelectSingleNode(Section);
             if (sectionNode == null)
             {
-                XmlNode xmlNode = document.CreateNode(XmlNodeType.Element, Section, string.Empty);
-                root.AppendChild(xmlNode);
-                sectionNode = xmlNode;
+                sectionNode = document.CreateNode(XmlNodeType.Element, Section, string.Empty);
+                root.AppendChild(sectionNode);
             }
             identNode = sectionNode.SelectSingleNode(Ident);
             if (identNode == null)
             {
-                XmlNode xmlNode2 = document.CreateNode(XmlNodeType.Element, Ident, string.Empty);
-                sectionNode.AppendChild(xmlNode2);
-                identNode = xmlNode2;
+                identNode = document.CreateNode(XmlNodeType.Element, Ident, string.Empty);
+                sectionNode.AppendChild(identNode);
             }
             identNode.InnerText = Value;
             if (AutoSave)
@@ -190,8 +186,7 @@ namespace midania
             }
             else
             {
-                StringReader stringReader = new StringReader(inputString);
-                document.Load(stringReader);
+                document.Load(new StringReader(inputString));
             }
             root = document.DocumentElement;
             loaded = true;
@@ -200,11 +195,9 @@ namespace midania
         private void CreateDocument()
         {
             document = new XmlDocument();
-            XmlNode newChild = document.CreateNode(XmlNodeType.XmlDeclaration, string.Empty, string.Empty);
-            document.AppendChild(newChild);
-            XmlElement xmlElement = document.CreateElement(string.Empty, rootName, string.Empty);
-            document.AppendChild(xmlElement);
-            root = xmlElement;
+            document.AppendChild(document.CreateNode(XmlNodeType.XmlDeclaration, string.Empty, string.Empty));
+            root = document.CreateElement(string.Empty, rootName, string.Empty);
+            document.AppendChild(root);
             loaded = true;
         }
     }
